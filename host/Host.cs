@@ -25,6 +25,7 @@ public static class Host
         Engine.scenes["game"] = Scenes.BuildGame;
         Engine.quit = false;
         Engine.LoadScene("menu");
+        Engine.Frame();
     }
 
     // Runs one command; those that change the input run a frame after it.
@@ -49,13 +50,22 @@ public static class Host
                     break;
                 case "click":
                     var button = Find<Button>(words[1]);
-                    if (button != null)
+                    var toggle = Find<Toggle>(words[1]);
+                    if (button)
                         button.onClick.Invoke();
                     else
-                        Control<Toggle>(words[1]).isOn = !Control<Toggle>(words[1]).isOn;
+                        Shown(toggle, words[1]).isOn = !toggle.isOn;
                     break;
                 case "set":
-                    Set(words[1], words.Length > 2 ? words[2] : "");
+                    var value = words.Length > 2 ? words[2] : "";
+                    var input = Find<InputField>(words[1]);
+                    var dropdown = Find<Dropdown>(words[1]);
+                    if (input)
+                        input.text = value;
+                    else if (dropdown)
+                        dropdown.value = int.Parse(value);
+                    else
+                        Shown(Find<Slider>(words[1]), words[1]).value = Number(value);
                     break;
                 case "frames":
                     for (int k = int.Parse(words[1]); k > 0 && !Engine.quit; k--)
@@ -83,10 +93,9 @@ public static class Host
         return found ? found.GetComponent<T>() : null;
     }
 
-    private static T Control<T>(string name) where T: Component
+    private static T Shown<T>(T control, string name) where T: Component
     {
-        var control = Find<T>(name);
-        if (control == null)
+        if (!control)
             throw new ArgumentException("no " + typeof(T).Name + " " + name + " shown");
         return control;
     }
@@ -94,16 +103,6 @@ public static class Host
     private static float Number(string word)
     {
         return float.Parse(word, CultureInfo.InvariantCulture);
-    }
-
-    private static void Set(string name, string value)
-    {
-        if (Find<InputField>(name) != null)
-            Control<InputField>(name).text = value;
-        else if (Find<Dropdown>(name) != null)
-            Control<Dropdown>(name).value = int.Parse(value);
-        else
-            Control<Slider>(name).value = Number(value);
     }
 
     private static void Show(TextWriter output)
@@ -119,16 +118,16 @@ public static class Host
                 continue;
             if (Array.IndexOf(windows, o.name) >= 0)
                 shown.Add(o.name);
-            if (o.GetComponent<Toggle>() != null)
-                controls.Add(o.name + "=" + (o.GetComponent<Toggle>().isOn ? "on" : "off"));
-            if (o.GetComponent<Slider>() != null)
-                controls.Add(o.name + "=" + o.GetComponent<Slider>().value.ToString(CultureInfo.InvariantCulture));
-            if (o.GetComponent<InputField>() != null)
-                controls.Add(o.name + "=\"" + o.GetComponent<InputField>().text + "\"");
-            if (o.GetComponent<Dropdown>() != null)
-                controls.Add(o.name + "=" + o.GetComponent<Dropdown>().options[o.GetComponent<Dropdown>().value].text);
-            if (o.GetComponent<Button>() != null)
-                controls.Add(o.name);
+            foreach (var component in o.components)
+            {
+                var toggle = component as Toggle;
+                var slider = component as Slider;
+                var input = component as InputField;
+                var dropdown = component as Dropdown;
+                if (toggle || slider || input || dropdown || component is Button)
+                    controls.Add(o.name + (toggle ? (toggle.isOn ? "=on" : "=off") : slider ? "=" + slider.value.ToString(CultureInfo.InvariantCulture)
+                        : input ? "=\"" + input.text + "\"" : dropdown ? "=" + dropdown.options[dropdown.value].text : ""));
+            }
         }
         output.WriteLine("shown: " + string.Join(", ", shown));
         output.WriteLine("controls: " + string.Join(" ", controls));
@@ -149,7 +148,7 @@ public static class Host
             var screen = camera.WorldToScreenPoint(card.transform.position);
             output.WriteLine(string.Format(CultureInfo.InvariantCulture,
                 "card ({0}, {1}) at ({2:0}, {3:0}) turn {4} block {5} left {6} top {7} right {8} bottom {9}",
-                card.i, card.j, screen.x, screen.y, ((int)card.transform.rotation.eulerAngles.z % 360 + 360) % 360,
+                card.i, card.j, screen.x, screen.y, card.transform.rotation.eulerAngles.z,
                 blocks[card.block], Symbols(card.left), Symbols(card.top), Symbols(card.right), Symbols(card.bottom)));
         }
     }

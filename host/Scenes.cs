@@ -16,12 +16,7 @@ public static class Scenes
     {
         var canvas = BuildCommon();
         var menu = new GameObject("menu").AddComponent<Menu>();
-        menu.inputDifficulty = UI<InputField>("inputDifficulty", canvas);
-        menu.toggleRandomPlacement = UI<Toggle>("toggleRandomPlacement", canvas);
-        menu.toggleRandomRotation = UI<Toggle>("toggleRandomRotation", canvas);
-        menu.toggleForceNxN = UI<Toggle>("toggleForceNxN", canvas);
-        menu.toggleShuffle = UI<Toggle>("toggleShuffle", canvas);
-        menu.dropdownImage = UI<Dropdown>("dropdownImage", canvas);
+        BuildControls(menu, canvas);
         foreach (var imageName in imageNames)
             menu.dropdownImage.options.Add(new Dropdown.OptionData { text = imageName });
         UI<Button>("buttonStart", canvas).onClick.AddListener(menu.GameStart);
@@ -55,18 +50,7 @@ public static class Scenes
         optionsWindow.gameObject.SetActive(false);
         level.GetComponent<ControlsManager>().optionsWindow = optionsWindow;
         var options = level.GetComponent<OptionsManager>();
-        options.toggleCombineWhenDragging = UI<Toggle>("toggleCombineWhenDragging", optionsWindow.transform);
-        options.toggleSmoothCamera = UI<Toggle>("toggleSmoothCamera", optionsWindow.transform);
-        options.toggleHintOnScreen = UI<Toggle>("toggleHintOnScreen", optionsWindow.transform);
-        options.toggleHintInGame = UI<Toggle>("toggleHintInGame", optionsWindow.transform);
-        options.toggleDrawGrid = UI<Toggle>("toggleDrawGrid", optionsWindow.transform);
-        options.toggleShowCardTexture = UI<Toggle>("toggleShowCardTexture", optionsWindow.transform);
-        options.toggleShowCardNumbers = UI<Toggle>("toggleShowCardNumbers", optionsWindow.transform);
-        options.toggleClockwiseRotation = UI<Toggle>("toggleClockwiseRotation", optionsWindow.transform);
-        options.sliderHintTransparency = UI<Slider>("sliderHintTransparency", optionsWindow.transform);
-        options.buttonGotoMenu = UI<Button>("buttonGotoMenu", optionsWindow.transform);
-        options.buttonRestart = UI<Button>("buttonRestart", optionsWindow.transform);
-        options.buttonExit = UI<Button>("buttonExit", optionsWindow.transform);
+        BuildControls(options, optionsWindow.transform);
 
         Engine.buildingPrefab = true;
         var cardManager = level.GetComponent<CardManager>();
@@ -80,6 +64,18 @@ public static class Scenes
         Engine.buildingPrefab = false;
 
         game.fading = BuildFading(canvas);
+    }
+
+    // Gives each UI field of the owner a control of its type, named as the field.
+    private static void BuildControls(Component owner, Transform parent)
+    {
+        foreach (var field in owner.GetType().GetFields())
+            if (field.FieldType.Namespace == "UnityEngine.UI")
+            {
+                var control = new GameObject(field.Name, typeof(RectTransform));
+                control.transform.SetParent(parent);
+                field.SetValue(owner, control.AddComponent(field.FieldType));
+            }
     }
 
     private static Transform BuildCommon()

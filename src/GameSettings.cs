@@ -3,16 +3,16 @@ public static class GameSettings
 {
     public static int difficulty = 4;
     public static bool randomPlacement = true;
-    public static bool randomRotation = false;
-    public static bool forceNxN = false;
-    public static bool shuffle = false;
-    public static int imageNumber = 0;
+    public static bool randomRotation;
+    public static bool forceNxN;
+    public static bool shuffle;
+    public static int imageNumber;
 
     public static bool combineWhenDragging = true;
-    public static bool stopDragOnContact = false;
+    public static bool stopDragOnContact;
     public static bool smoothCamera = true;
     public static bool showHintOnScreen = true;
-    public static bool showHintInGame = false;
+    public static bool showHintInGame;
     public static bool drawGrid = true;
     public static bool showCardTexture = true;
     public static bool showCardNumbers = true;

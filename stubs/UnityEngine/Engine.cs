@@ -83,7 +83,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException);
+                Debug.LogError(e.InnerException);
             }
         }
     }
@@ -158,11 +158,6 @@ namespace UnityEngine
         public static void LogError(object message)
         {
             Console.Error.WriteLine(message);
-        }
-
-        public static void LogException(Exception exception)
-        {
-            Console.Error.WriteLine(exception);
         }
     }
 }

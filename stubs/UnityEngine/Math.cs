@@ -47,7 +47,7 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
     }
 
-    // Keeps the Euler angles only: nothing here turns a vector.
+    // Keeps the turn about z only, in degrees from 0 to 360: nothing here turns a vector.
     public struct Quaternion
     {
         public static readonly Quaternion identity = new Quaternion();
@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public static Quaternion Euler(float x, float y, float z)
         {
-            return new Quaternion { eulerAngles = new Vector3(x, y, z) };
+            return new Quaternion { eulerAngles = new Vector3(0f, 0f, (z % 360f + 360f) % 360f) };
         }
     }
 
