@@ -17,8 +17,7 @@ namespace UnityEngine
         public static bool buildingPrefab;
 
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        private static string sceneToLoad;
+        internal static string sceneToLoad;
         private static bool loading;
 
         internal static void Register(MonoBehaviour behaviour)
@@ -40,11 +39,6 @@ namespace UnityEngine
             loading = false;
             foreach (var behaviour in behaviours.ToArray())
                 Call(behaviour, "Awake");
-        }
-
-        internal static void LoadSceneAfterFrame(string name)
-        {
-            sceneToLoad = name;
         }
 
         public static void Frame()
@@ -72,10 +66,7 @@ namespace UnityEngine
 
         private static void Call(MonoBehaviour behaviour, string name)
         {
-            var type = behaviour.GetType();
-            MethodInfo method;
-            if (!methods.TryGetValue((type, name), out method))
-                methods[(type, name)] = method = type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var method = behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             try
             {
                 if (method != null)
@@ -168,7 +159,7 @@ namespace UnityEngine.SceneManagement
     {
         public static void LoadScene(string sceneName)
         {
-            Engine.LoadSceneAfterFrame(sceneName);
+            Engine.sceneToLoad = sceneName;
         }
     }
 }
