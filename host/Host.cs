@@ -107,8 +107,7 @@ public static class Host
 
     private static void Show(TextWriter output)
     {
-        var fading = Find<Fading>();
-        output.WriteLine("scene " + Engine.sceneName + ", fade " + (fading != null ? fading.fadeDirection.ToString() : "none"));
+        output.WriteLine("scene " + Engine.sceneName + ", fade " + Find<Fading>().fadeDirection);
 
         var shown = new List<string>();
         var controls = new List<string>();
@@ -155,8 +154,6 @@ public static class Host
 
     private static string Symbols(CardSide side)
     {
-        if (side.digitLeft.sprite == null || !side.digitLeft.enabled)
-            return "-";
-        return side.digitLeft.sprite.name + side.digitRight.sprite.name;
+        return side.digitLeft.sprite && side.digitLeft.enabled ? side.digitLeft.sprite.name + side.digitRight.sprite.name : "-";
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+#pragma warning disable 660, 661 // == compares as the engine does; Equals stays reference equality
 
 namespace UnityEngine
 {
@@ -30,16 +31,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public override bool Equals(object o)
-        {
-            return base.Equals(o);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
         public static void Destroy(Object o)
         {
             o.destroyed = true;
@@ -53,9 +44,8 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var clone = Instantiate(original);
-            var transform = clone is GameObject ? ((GameObject)clone).transform : ((Component)clone).transform;
-            transform.position = position;
-            transform.rotation = rotation;
+            ((GameObject)clone).transform.position = position;
+            ((GameObject)clone).transform.rotation = rotation;
             return clone;
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's math types: only the members that the game's scripts call.
 using System;
+#pragma warning disable 660, 661
 
 namespace UnityEngine
 {
@@ -43,8 +44,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-        public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
-        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
     }
 
     // Keeps the turn about z only, in degrees from 0 to 360: nothing here turns a vector.
