@@ -226,7 +226,7 @@ public class CardManager: MonoBehaviour
 
                 if (randomRotation)
                 {
-                    int rotationCount = Random.Range(0, 3);
+                    int rotationCount = Random.Range(0, 4);
                     for (int k = 0; k < rotationCount; k++)                    
                         card.Rotate();                   
                 }

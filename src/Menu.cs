@@ -29,9 +29,10 @@ public class Menu : MonoBehaviour {
 
   public void GameStart()
   {
-    if (inputDifficulty.text != string.Empty)
+    int difficulty;
+    if (int.TryParse (inputDifficulty.text, out difficulty))
     {
-      GameSettings.difficulty = Mathf.Max (2, Mathf.Min (30, Convert.ToInt32 (inputDifficulty.text)));
+      GameSettings.difficulty = Mathf.Max (2, Mathf.Min (30, difficulty));
     }
     GameSettings.randomPlacement = toggleRandomPlacement.isOn;
     GameSettings.randomRotation = toggleRandomRotation.isOn;

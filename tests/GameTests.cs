@@ -85,6 +85,9 @@ public class GameTests
         Host.Start();
         Run("set inputDifficulty 50", "click buttonStart");
         Assert.Equal(30, GameSettings.difficulty);
+        Host.Start();
+        Run("set inputDifficulty x", "click buttonStart", "frames 70");
+        Assert.Equal("game", Engine.sceneName);
     }
 
     [Fact]
@@ -118,7 +121,7 @@ public class GameTests
         GameSettings.shuffle = false;
         var large = Deal("30", random: true);
         Assert.Contains(large.cards, card => card.right.number > 0 && char.IsLetter(card.right.digitLeft.sprite.name[0]));
-        Assert.Contains(large.cards, card => card.transform.rotation.eulerAngles.z != 0f);
+        Assert.Contains(large.cards, card => card.transform.rotation.eulerAngles.z == 90f);
         Assert.NotEqual(1.4f * large.cardSize.x, At(large, 1, 0).transform.position.x - At(large, 0, 0).transform.position.x, 3);
     }
 
