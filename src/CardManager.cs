@@ -282,11 +282,11 @@ public class CardManager: MonoBehaviour
                         float cardY1 = cardPositionY - cardSizeHalf.y;
                         float cardX2 = cardPositionX + cardSizeHalf.x;
                         float cardY2 = cardPositionY + cardSizeHalf.y;
-                        bool cardOnCorsor = cardX1 < position.x
+                        bool cardOnCursor = cardX1 < position.x
                                             && cardY1 < position.y
                                             && cardX2 > position.x
                                             && cardY2 > position.y;
-                        if (cardOnCorsor)
+                        if (cardOnCursor)
                         {
                             highestCard = card;
                             highestZ = highestCard.block.z;
