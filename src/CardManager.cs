@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-[HideInInspector]
 public class CardManager: MonoBehaviour
 {
     private const float cardContactDistance = 0.2f; // card pickup distance, percent of cardSize
