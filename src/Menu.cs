@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 public class Menu : MonoBehaviour {
 
@@ -40,7 +39,7 @@ public class Menu : MonoBehaviour {
     GameSettings.shuffle = toggleShuffle.isOn;
 
     GameSettings.imageNumber = dropdownImage.value;
-    fading.BeginFade (1);
+    fading.BeginFade ((int)Fading.FadeDirection.In);
     fading.sceneTarget = "game";
   }
 
