@@ -68,8 +68,7 @@ public class CameraManager: MonoBehaviour
                 cameraMotionVector *= 1-t;
             }
 
-            Vector3 newCameraPositionClamped = newCameraPosition; 
-            newCameraPositionClamped = Max(newCameraPositionClamped, GetComponent<CardManager>().levelPositionMin);
+            Vector3 newCameraPositionClamped = Max(newCameraPosition, GetComponent<CardManager>().levelPositionMin);
             newCameraPositionClamped = Min(newCameraPositionClamped, GetComponent<CardManager>().levelPositionMax);
             newCameraPositionClamped.z = cameraTarget.transform.position.z;
 

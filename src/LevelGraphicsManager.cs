@@ -32,11 +32,11 @@ public class LevelGraphicsManager: MonoBehaviour
                 Vector3 position = cell.transform.position;
                 position.x = cardManager.gridPosition.x + cardManager.gridCellSize.x * (i + gridBorder);
                 position.y = cardManager.gridPosition.y + cardManager.gridCellSize.y * (j + gridBorder);
-                Vector3 gridScale = cell.transform.localScale;
-                gridScale.x = cardManager.gridCellSize.x * (1f - gridBorder*2f);
-                gridScale.y = cardManager.gridCellSize.y * (1f - gridBorder*2f);
+                Vector3 cellScale = cell.transform.localScale;
+                cellScale.x = cardManager.gridCellSize.x * (1f - gridBorder*2f);
+                cellScale.y = cardManager.gridCellSize.y * (1f - gridBorder*2f);
                 cell.transform.position = position;
-                cell.transform.localScale = gridScale;
+                cell.transform.localScale = cellScale;
             }
     }
 }
